@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// This component does nothing.
+/// </summary>
+public class NewBehaviourScript : MonoBehaviour {
+
+	void Start () {
+			
+	}
+	
+	void Update () {
+	}
+}

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Maps SALSA sprite names to vertical texture offsets on the mouth mesh and, while preprocessing,
+/// records each offset applied.
+/// </summary>
+public class SalsaConvertFruit : MonoBehaviour
+{
+    public Renderer mouthPinyinMesh;
+    public Material pinyinMouthMaterial;
+    public SpriteRenderer spriteRenderer;
+    public FruitAnimation fruitAnimation;
+    private Vector2 mouthPinyinTiling = Vector2.zero;
+    private Vector2 mouthPinyinOffset = Vector2.zero;
+
+    public bool ispreprocessing;
+    public float fps = 25;
+    private float time;
+    public float recordTime = 8;
+    private int i;
+
+    public List<float> materialOffseto = new List<float>();
+
+    void Start()
+    {
+
+    }
+
+    //Salsa converts to fruit animations
+    private void setMouth(string name)
+    {
+        if (name == "RestMouth"){
+            setMaterialOffset((float) -0.125);
+        }
+        else if (name == "SmallMouth"){
+            setMaterialOffset((float)-0.875);
+        }
+        else if (name == "MediumMouth"){
+            setMaterialOffset((float) -0.25);
+        }
+        else if (name == "LargeMouth"){
+            setMaterialOffset((float) -0.375);
+        }
+    }
+
+    //Set material offset
+    public void setMaterialOffset(float offset)
+    {
+        mouthPinyinOffset.y = offset;
+        mouthPinyinMesh.material.mainTextureOffset = mouthPinyinOffset;
+
+
+        // One offset is recorded per call, which happens once per frame from Update, so the list
+        // length equals the number of sampled frames.
+        if (ispreprocessing)
+        {
+            time += Time.deltaTime; 
+            materialOffseto.Add(offset);
+
+
+            if (time >= recordTime)
+            {
+                // Zeroing recordTime means any later preprocessing pass stops after a single
+                // frame.
+                recordTime = 0;
+                Debug.Log(time);
+                ispreprocessing = false;
+            }
+        }
+    }
+
+    public void setVoiceInput(bool isVoiceInput)
+    {
+        fruitAnimation.isVoiceInput = isVoiceInput;
+    }
+
+    void Update()
+    {
+        if (fruitAnimation.isVoiceInput) {
+            setMouth(spriteRenderer.sprite.name);
+        }
+    }
+}

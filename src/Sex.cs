@@ -1,0 +1,9 @@
+/// <summary>
+/// Unknown is the default zero value.
+/// </summary>
+public enum Sex
+{
+    Unknown,
+    Boy,
+    Girl
+}
