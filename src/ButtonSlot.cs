@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 //点击脸型后实例出该脚本代表的button
 public class ButtonSlot : MonoBehaviour {

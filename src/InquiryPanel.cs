@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Forwards its four NGUI button clicks as events carrying this panel's GameObject, not the clicked
