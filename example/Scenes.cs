@@ -9,6 +9,7 @@ public static partial class Scenes
     public static void Register()
     {
         Engine.RegisterScene("_LoadLevel", LoadLevelScene);
+        Engine.RegisterScene("VeryFunny", VeryFunnyScene);
         Engine.RegisterScene("Birthday_Boy", () => { });
         Engine.RegisterScene("Birthday_Girl", () => { });
     }
@@ -24,6 +25,62 @@ public static partial class Scenes
     static T Add<T>(GameObject go) where T : Component
     {
         return go.AddComponent<T>();
+    }
+
+    /// <summary>A button whose click calls what the NGUI button's On Click would.</summary>
+    static GameObject Button(string name, GameObject parent, UIEventListener.VoidDelegate onClick, bool active = true)
+    {
+        GameObject go = Obj(name, parent, active);
+        UIEventListener.Get(go).onClick = onClick;
+        return go;
+    }
+
+    static UILabel Label(string name, GameObject parent)
+    {
+        return Add<UILabel>(Obj(name, parent));
+    }
+
+    /// <summary>A grid of cells with UISprites, named prefix1, prefix2, ….</summary>
+    static UIGrid Grid(string name, GameObject parent, string cellPrefix, int cells, string spriteName)
+    {
+        GameObject go = Obj(name, parent);
+        for (int i = 1; i <= cells; i++) Add<UISprite>(Obj(cellPrefix + i, go)).spriteName = spriteName;
+        return Add<UIGrid>(go);
+    }
+
+    /// <summary>A silent clip of the given length.</summary>
+    static AudioClip Sound(string name, float seconds)
+    {
+        return AudioClip.Create(name, (int)(seconds * 8000), 1, 8000, false, false);
+    }
+
+    static AudioSource Source(string clipName, float seconds, GameObject parent)
+    {
+        AudioSource source = Add<AudioSource>(Obj(clipName, parent));
+        source.clip = Sound(clipName, seconds);
+        return source;
+    }
+
+    /// <summary>An Animation holding clips of the given names and length; the first is the default.</summary>
+    static Animation Anim(GameObject go, float length, params string[] clips)
+    {
+        Animation anim = go.GetComponent<Animation>() ?? Add<Animation>(go);
+        anim.playAutomatically = false;
+        foreach (string clip in clips)
+        {
+            anim.AddClip(new AnimationClip(clip, length), clip);
+        }
+        anim.clip = anim[clips[0]].clip;
+        return anim;
+    }
+
+    /// <summary>A RendererFrameAnimation on a mesh with its own blank material.</summary>
+    static T Face<T>(string name, GameObject parent, bool active = false) where T : Renderer
+    {
+        GameObject go = Obj(name, parent, active);
+        T renderer = Add<T>(go);
+        renderer.sharedMaterial = new Material(name);
+        return renderer;
     }
 
     static void LoadLevelScene()

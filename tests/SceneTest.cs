@@ -35,5 +35,21 @@ public abstract class SceneTest : IDisposable
 
     protected static bool Printed(string text) { return Engine.Output.Any(line => line.Contains(text)); }
 
-    protected static T Find<T>(string name) { return Engine.Find(name).GetComponent<T>(); }
+    protected static T Find<T>(string name) { return Obj(name).GetComponent<T>(); }
+
+    /// <summary>The scene object of that name, active or not.</summary>
+    protected static GameObject Obj(string name) { return Engine.SceneObjects.Last(o => o.name == name); }
+
+    protected static string Text(string label) { return Find<UILabel>(label).text; }
+
+    /// <summary>A frames folder holding count copies of a small JPEG, named as the host names them.</summary>
+    protected string Frames(int count)
+    {
+        string frames = Path.Combine(dir, "frames");
+        Directory.CreateDirectory(frames);
+        for (int i = 1; i <= count; i++)
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "face.jpg"), Path.Combine(frames, "img" + i.ToString("D6") + ".jpg"));
+        Engine.Settings["framesPath"] = frames;
+        return frames;
+    }
 }
