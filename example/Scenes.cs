@@ -10,8 +10,11 @@ public static partial class Scenes
     {
         Engine.RegisterScene("_LoadLevel", LoadLevelScene);
         Engine.RegisterScene("VeryFunny", VeryFunnyScene);
-        Engine.RegisterScene("Birthday_Boy", () => { });
-        Engine.RegisterScene("Birthday_Girl", () => { });
+        Engine.RegisterScene("Birthday_Boy", () => BirthdayScene(Sex.Boy));
+        Engine.RegisterScene("Birthday_Girl", () => BirthdayScene(Sex.Girl));
+        Engine.RegisterScene("Face", FaceScene);
+        Engine.RegisterScene("ZALVILIO_Birthday", ZALVILIOBirthdayScene);
+        Engine.RegisterScene("ZALVILIO_Face", ZALVILIOFaceScene);
     }
 
     static GameObject Obj(string name, GameObject parent = null, bool active = true)
@@ -70,7 +73,7 @@ public static partial class Scenes
         {
             anim.AddClip(new AnimationClip(clip, length), clip);
         }
-        anim.clip = anim[clips[0]].clip;
+        if (anim.clip == null) anim.clip = anim[clips[0]].clip;
         return anim;
     }
 

@@ -90,7 +90,7 @@ public class Textures
         loadedCount = 0;
         isLoading = true;
         for (var i = 0; i < count; ++i) {
-            string url = String.Format(urlFormatString, count);
+            string url = String.Format(urlFormatString, i + 1);
             WWWLoader.load(url, (www) => {
                 // Failed items are reported but are not counted in loadedCount.
                 if (www.error != null) {

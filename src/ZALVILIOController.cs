@@ -122,6 +122,10 @@ public abstract class ZALVILIOController : MonoBehaviour
 		// The polling coroutine is stopped before progress is forced to 1, so a late tick cannot
 		// report a lower value.
 		StopCoroutine ("doSetInitializeProgress");
+		// The loaded frames become the face animation's frames before rendering plays it.
+		Texture2D[] frames = new Texture2D[faceTextures.count];
+		for (int i = 0; i < frames.Length; ++i) frames[i] = faceTextures[i];
+		faceAnimation.textures = frames;
 		ZALVILIOUtility.setInitializeProgress (1);
 		ZALVILIOUtility.onUnityEvent (ZALVILIOUtility.UnityEvent.InitializeDone);
 		
