@@ -16,7 +16,10 @@ public static class Commands
         {
             case "": break;
             case "wait": Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-            case "click": Click(argument); break;
+            case "click":
+                Click(argument);
+                Engine.Frame();
+                break;
             case "key":
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
                 Engine.Frame();
@@ -31,10 +34,19 @@ public static class Commands
         }
     }
 
-    /// <summary>Sends OnClick to the active object of that name, as NGUI does for a touched button.</summary>
+    /// <summary>
+    /// Sends OnClick to the active object of that name, as NGUI does for a touched button; else to the
+    /// button that shows a label with that text.
+    /// </summary>
     public static void Click(string name)
     {
         GameObject go = Engine.Find(name);
+        if (go == null)
+        {
+            GameObject label = Engine.SceneObjects.LastOrDefault(o => o.activeInHierarchy && o.GetComponent<UILabel>() && o.GetComponent<UILabel>().text == name);
+            for (Transform t = label == null ? null : label.transform; t != null && go == null; t = t.parent)
+                if (t.GetComponent<UIEventListener>()) go = t.gameObject;
+        }
         if (go == null) Engine.Print("No active object named " + name);
         else go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }

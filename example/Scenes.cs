@@ -13,6 +13,7 @@ public static partial class Scenes
         Engine.RegisterScene("Birthday_Boy", () => BirthdayScene(Sex.Boy));
         Engine.RegisterScene("Birthday_Girl", () => BirthdayScene(Sex.Girl));
         Engine.RegisterScene("Face", FaceScene);
+        Engine.RegisterScene("Represent", RepresentScene);
         Engine.RegisterScene("ZALVILIO_Birthday", ZALVILIOBirthdayScene);
         Engine.RegisterScene("ZALVILIO_Face", ZALVILIOFaceScene);
     }
