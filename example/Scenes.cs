@@ -14,6 +14,10 @@ public static partial class Scenes
         Engine.RegisterScene("Birthday_Girl", () => BirthdayScene(Sex.Girl));
         Engine.RegisterScene("Face", FaceScene);
         Engine.RegisterScene("Represent", RepresentScene);
+        Engine.RegisterScene("TVS", TVSScene);
+        Engine.RegisterScene("Movie", MovieScene);
+        Engine.RegisterScene("FileHelper", FileHelperScene);
+        Engine.RegisterScene("Components", ComponentsScene);
         Engine.RegisterScene("ZALVILIO_Birthday", ZALVILIOBirthdayScene);
         Engine.RegisterScene("ZALVILIO_Face", ZALVILIOFaceScene);
     }

@@ -19,11 +19,13 @@ public abstract class SceneTest : IDisposable
         Engine.Reset();
         Scenes.Register();
         Engine.Settings["persistentDataPath"] = dir;
+        Environment.CurrentDirectory = dir;
     }
 
     public void Dispose()
     {
         Engine.Reset();
+        Environment.CurrentDirectory = AppContext.BaseDirectory;
         Directory.Delete(dir, true);
     }
 
