@@ -76,7 +76,10 @@ public class QuizTests : SceneTest
     public void ConnectedQuizLoadsItsTopicsFromTheServer()
     {
         var server = new System.Net.HttpListener();
-        int port = 18000 + System.Environment.ProcessId % 1000;
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
         server.BeginGetContext(result =>
