@@ -47,7 +47,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true, keepOnLoad, prefab;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -87,7 +86,6 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) Collect(child.gameObject, found);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -108,7 +106,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 
         // Hooks for the engine's own components (Animation, AudioSource).
         internal virtual void OnEngineAwake() { }
@@ -176,10 +173,8 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)method.Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }

@@ -16,7 +16,7 @@ namespace UnityEngine
         byte[] data;
         string failure;
 
-        public string url { get; private set; }
+        readonly string url;
 
         public WWW(string url)
         {
