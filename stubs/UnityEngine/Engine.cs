@@ -35,7 +35,7 @@ namespace UnityEngine
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool building, inEndPhase;
         static string pendingLoad;
         static AsyncOperation pendingOperation;
@@ -409,17 +409,15 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- Messages
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        // The most derived declaration of that name, at any access level, taking at most maxParameters.
+        internal static MethodInfo FindMethod(Type type, string name, int maxParameters = 0)
         {
             MethodInfo found;
-            if (methods.TryGetValue((type, name), out found)) return found;
-            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-            {
+            if (methods.TryGetValue((type, name, maxParameters), out found)) return found;
+            for (var t = type; found == null && t != null && t != typeof(object); t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 0);
-                if (found != null) break;
-            }
-            return methods[(type, name)] = found;
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= maxParameters);
+            return methods[(type, name, maxParameters)] = found;
         }
 
         static void Send(Component c, string message)
@@ -441,10 +439,7 @@ namespace UnityEngine
             bool received = false;
             foreach (var c in go.components.OfType<MonoBehaviour>().ToList())
             {
-                MethodInfo method = null;
-                for (var t = c.GetType(); method == null && t != null && t != typeof(object); t = t.BaseType)
-                    method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1);
+                MethodInfo method = FindMethod(c.GetType(), name, 1);
                 if (method == null) continue;
                 received = true;
                 var parameters = method.GetParameters();
