@@ -7,15 +7,16 @@ public static partial class Scenes
 
     /// <summary>
     /// The expression recorder: the character with its expressions and FruitAnimation, the SALSA mouth,
-    /// the choosing, recording and inquiry panels and the preprocessing camera.
+    /// the choosing, recording and inquiry panels and the preprocessing camera. RepresentControl is added
+    /// after SalsaConvertFruit, as the script execution order has it, so that while a make captures, its
+    /// Update sets the sampled mouth offset after SalsaConvertFruit's Update has set the live one.
     /// </summary>
     static void RepresentScene()
     {
         GameObject go = Renderer();
-        RepresentControl control = Add<RepresentControl>(go);
 
         GameObject character = Obj("Character");
-        control.characterAnimation = Anim(character, 2, expressions);
+        Animation characterAnimation = Anim(character, 2, expressions);
         FruitAnimation fruit = Add<FruitAnimation>(character);
         fruit.uvTransferMesh = Add<SkinnedMeshRenderer>(Obj("UVTransfer", character));
         fruit.mouthMesh = Face<MeshRenderer>("MouthMesh", character, true);
@@ -29,7 +30,7 @@ public static partial class Scenes
         fruit.facialRightEyeMaterial = new Material("FacialRightEye");
         fruit.defaultRightEyeMaterial = new Material("DefaultRightEye");
 
-        GameObject mouth = control.mouthgGameObject = Obj("Mouth");
+        GameObject mouth = Obj("Mouth");
         AudioSource source = Add<AudioSource>(mouth);
         SpriteRenderer sprite = Add<SpriteRenderer>(Obj("MouthSprite", mouth));
         Salsa2D salsa = Add<Salsa2D>(mouth);
@@ -37,11 +38,16 @@ public static partial class Scenes
         salsa.spriteRenderer = sprite;
         salsa.sprites = new[] { new Sprite("RestMouth"), new Sprite("SmallMouth"), new Sprite("MediumMouth"), new Sprite("LargeMouth") };
         Add<CM_MicInput_Salsa2D>(mouth).audioSrc = source;
-        SalsaConvertFruit convert = control.salsaConvertFruit = Add<SalsaConvertFruit>(mouth);
+        SalsaConvertFruit convert = Add<SalsaConvertFruit>(mouth);
         convert.fruitAnimation = fruit;
         convert.mouthPinyinMesh = fruit.mouthPinyinMesh;
         convert.pinyinMouthMaterial = fruit.mouthPinyinMesh.sharedMaterial;
         convert.spriteRenderer = sprite;
+
+        RepresentControl control = Add<RepresentControl>(go);
+        control.characterAnimation = characterAnimation;
+        control.mouthgGameObject = mouth;
+        control.salsaConvertFruit = convert;
 
         GameObject select = control.selectExpressionPanelgGameObject = Obj("SelectExpressionPanel");
         SelectExpressionPanel panel = Add<SelectExpressionPanel>(select);

@@ -133,7 +133,7 @@ public class RepresentControl : MonoBehaviour
         salsaConvertFruit.setVoiceInput(true);
 
         // The name must match the one given to SavWav.Record, which appends ".wav" when saving.
-        url = "file://" + Application.persistentDataPath + "/testAudio.wav";
+        url = "file://" + ZALVILIOUtility.getVideoPath() + "/testAudio.wav";
         Debug.Log(url);
         StartCoroutine(LoadAudioClip(url));
     }

@@ -61,10 +61,8 @@ public class SalsaConvertFruit : MonoBehaviour
 
             if (time >= recordTime)
             {
-                // Zeroing recordTime means any later preprocessing pass stops after a single
-                // frame.
-                recordTime = 0;
                 Debug.Log(time);
+                time = 0;
                 ispreprocessing = false;
             }
         }

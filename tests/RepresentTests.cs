@@ -18,9 +18,13 @@ public class RepresentTests : SceneTest
         Engine.Settings["microphone"] = Path.Combine(dir, "mic.wav");
     }
 
+    /// <summary>The host's video path, set apart from persistentDataPath.</summary>
+    string Video() { return Directory.CreateDirectory(Path.Combine(dir, "video")).FullName; }
+
     void Record()
     {
         Microphone();
+        Engine.Settings["videoPath"] = Video();
         Play("Represent", "wait 0.1", "click Sad", "click ConfirmButton", "click RecordingButton", "wait 8.1");
     }
 
@@ -93,37 +97,52 @@ public class RepresentTests : SceneTest
     [Fact]
     public void NoRecordingToPlayBackLogsTheErrorAndTheInquiryStays()
     {
-        Engine.Settings["videoPath"] = Directory.CreateDirectory(Path.Combine(dir, "video")).FullName;
         Record();
+        File.Delete(Path.Combine(Video(), "testAudio.wav"));
         Play(null, "click PlaybackButton", "wait 1");
 
-        Assert.True(Printed("Error: Couldn't open file " + dir + "/testAudio.wav"));
+        Assert.True(Printed("Error: Couldn't open file " + Video() + "/testAudio.wav"));
         Assert.True(Obj("InquiryPanel").activeSelf);
     }
 
     [Fact]
-    public void MakeSamplesTheMouthThenCapturesTheScreenReplayingTheSamples()
+    public void EachMakeSamplesTheMouthThenCapturesTheScreenReplayingTheSamples()
     {
-        Engine.Settings["videoPath"] = dir;
         Record();
+        string video = Path.Combine(Video(), "outputVideo.mp4");
         var convert = Find<SalsaConvertFruit>("Mouth");
-        Play(null, "click MakeButton", "wait 4");
-        Assert.True(Obj("PreprocessPanel").activeSelf);
-        Assert.False(Obj("Main Camera").activeSelf);
-        Assert.True(convert.ispreprocessing);
+        // The first make follows a playback, the second a new recording.
+        Play(null, "click PlaybackButton", "wait 8.1");
+        for (int make = 1; make <= 2; make++)
+        {
+            Play(null, "click MakeButton", "wait 4");
+            Assert.True(Obj("PreprocessPanel").activeSelf);
+            Assert.False(Obj("Main Camera").activeSelf);
+            Assert.True(convert.ispreprocessing);
 
-        Play(null, "wait 4.1");
-        Assert.False(convert.ispreprocessing);
-        Assert.InRange(convert.materialOffseto.Count, 235, 245);
-        Assert.Contains(convert.materialOffseto, o => o != -0.125f);
-        Assert.True(Obj("Main Camera").activeSelf);
-        Assert.True(Find<ScreenCapture>("Render").isCapturing);
+            Play(null, "wait 4.1");
+            Assert.False(convert.ispreprocessing);
+            Assert.InRange(convert.materialOffseto.Count, 235, 245);
+            Assert.Contains(convert.materialOffseto, o => o != -0.125f);
+            Assert.True(Obj("Main Camera").activeSelf);
+            Assert.True(Find<ScreenCapture>("Render").isCapturing);
 
-        Play(null, "wait 8.1");
-        Assert.True(Obj("SelectExpressionPanel").activeSelf);
-        Assert.Empty(convert.materialOffseto);
-        Assert.Equal(0, Time.captureFramerate);
-        Assert.InRange(File.ReadAllLines(Path.Combine(dir, "outputVideo.mp4")).Count(l => l.StartsWith("frame ")), 195, 205);
+            var captured = new List<float>();
+            for (int frame = 0; frame < 100; frame++)
+            {
+                Engine.Frame();
+                captured.Add(MouthOffset());
+            }
+            Assert.Contains(captured, o => o != -0.125f);
+
+            Play(null, "wait 4.1");
+            Assert.True(Obj("SelectExpressionPanel").activeSelf);
+            Assert.Empty(convert.materialOffseto);
+            Assert.Equal(0, Time.captureFramerate);
+            Assert.InRange(File.ReadAllLines(video).Count(l => l.StartsWith("frame ")), 195, 205);
+            File.Delete(video);
+            Play(null, "click Sad", "click ConfirmButton", "click RecordingButton", "wait 8.1");
+        }
     }
 
     [Fact]
