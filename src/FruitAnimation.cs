@@ -119,12 +119,13 @@ public class FruitAnimation : LegacyAnimation, IMouthController
 	}
 
 	/// <summary>
-	/// Runs the base Awake after enabling the mouth so setDefault sees assigned materials; hides
-	/// the base Awake, which only runs if this method calls it.
+	/// Enables the mouth, runs the base Awake (the default state plays or the animation stops), then
+	/// setDefault so the face starts neutral; hides the base Awake, so it runs only through this call.
 	/// </summary>
 	public void Awake ()
 	{
 		enableMouth = true;
+		base.Awake ();
 		setDefault ();
 	}
 	

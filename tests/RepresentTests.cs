@@ -211,6 +211,22 @@ public class RepresentTests : SceneTest
     {
         Play("Represent", "wait 0.1");
         var fruit = Find<FruitAnimation>("Character");
+
+        // A character whose Animation plays automatically plays its default state from Awake on.
+        var automatic = new GameObject("Automatic");
+        automatic.SetActive(false);
+        var auto = automatic.AddComponent<FruitAnimation>();
+        auto.animation.AddClip(new AnimationClip("Idle", 2), "Idle");
+        auto.animation.clip = auto.animation["Idle"].clip;
+        auto.leftEyeMesh = fruit.leftEyeMesh;
+        auto.rightEyeMesh = fruit.rightEyeMesh;
+        auto.mouthMesh = fruit.mouthMesh;
+        auto.mouthPinyinMesh = fruit.mouthPinyinMesh;
+        automatic.SetActive(true);
+        Assert.True(auto.isPlaying);
+        Assert.Equal("Idle", auto.currentAnimationState.name);
+        UnityEngine.Object.Destroy(automatic);
+
         var played = new List<string>();
         var completed = new List<string>();
         fruit.playEvent += (a, s) => played.Add(s.name);
