@@ -61,8 +61,8 @@ public class GameUIController : MonoBehaviour {
 
     //视频显示放在Update里
     private void Update() {
-        // Polls the movie material each frame. The material is assigned once, while mainTexture is
-        // repointed every frame to the current _YTex.
+        // Polls the movie material each frame. The material is assigned once a clip, while mainTexture
+        // is repointed every frame to the current _YTex.
         if (movieMat.GetTexture("_YTex") != null) {//准备播放
             if (!m_hasMaterial) {
                 movieTexture.material = movieMat;
@@ -72,6 +72,7 @@ public class GameUIController : MonoBehaviour {
         }
         else {//释放资源
             movieTexture.material = null;
+            m_hasMaterial = false;
         }
     }
 

@@ -237,6 +237,7 @@ public class QuizTests : SceneTest
         Assert.True(Obj("GameUI").activeSelf);
         Assert.Equal(5, Enumerable.Range(1, 5).Count(i => Obj("Life" + i).activeSelf));
         Assert.Equal("Which one is a fruit?", Text("QuestionLabel"));
+        Assert.Equal("MovieMaterial", Find<UITexture>("MovieTexture").material.name);
 
         Play(null, "click OptionButton", "click MenuQuitButton");
         Assert.False(Obj("GameUI").activeSelf);
