@@ -92,10 +92,7 @@ public class QuizTests : SceneTest
         }, null);
         Engine.Settings["isConnectNet"] = "true";
         Engine.Settings["connectIp"] = " 127.0.0.1:" + port + " ";
-        Start("wait 0.1");
-        // Game time runs faster than the wall clock: give the request real time to arrive.
-        System.Threading.Thread.Sleep(1000);
-        Play(null, "wait 3");
+        Start("wait 3");
         server.Stop();
 
         Assert.Equal("Served question?", Text("QuestionLabel"));

@@ -1,4 +1,5 @@
-// Stand-in for Unity's WWW: file:// URLs and plain paths read the file, http(s) URLs make a real GET.
+// Stand-in for Unity's WWW: file:// URLs and plain paths read the file, http(s) URLs make a real GET,
+// answered by the frame after the request.
 // Images decode through StbImageSharp, PCM WAV through AudioClip.FromWav.
 using System;
 using System.IO;
@@ -13,6 +14,7 @@ namespace UnityEngine
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> request;
+        readonly int frame = Time.frameCount;
         byte[] data;
         string failure;
 
@@ -41,7 +43,10 @@ namespace UnityEngine
             get
             {
                 if (request == null || data != null || failure != null) return true;
-                if (!request.IsCompleted) return false;
+                if (!request.IsCompleted && Time.frameCount == frame) return false;
+                // From the frame after the request on, the frame waits for the reply, as a fast local
+                // server gives it on a device; the client's timeout bounds the wait.
+                ((IAsyncResult)request).AsyncWaitHandle.WaitOne();
                 if (request.IsFaulted) failure = request.Exception.GetBaseException().Message;
                 else data = request.Result;
                 return true;
