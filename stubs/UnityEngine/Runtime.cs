@@ -84,7 +84,8 @@ namespace UnityEngine
         }
         public static string persistentDataPath
         {
-            get { return Engine.Setting("persistentDataPath", Path.Combine(Environment.CurrentDirectory, "PersistentData")); }
+            // Unity creates the folder; so does the stand-in, where it hands the path out.
+            get { return Directory.CreateDirectory(Engine.Setting("persistentDataPath", Path.Combine(Environment.CurrentDirectory, "PersistentData"))).ToString(); }
         }
         public static void LoadLevel(string name) { Engine.RequestLoad(name); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoadAsync(name); }
@@ -96,7 +97,6 @@ namespace UnityEngine
             if (screenshot == null) return;
             string path = Path.Combine(persistentDataPath, screenshot);
             screenshot = null;
-            Directory.CreateDirectory(persistentDataPath);
             File.WriteAllBytes(path, BlankPng(Screen.width, Screen.height));
         }
 
