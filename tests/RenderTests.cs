@@ -23,8 +23,6 @@ public class RenderTests : SceneTest
         Assert.True(Engine.HasQuit);
     }
 
-    static int CapturedFrames(string video) { return File.ReadAllLines(video).Count(l => l.StartsWith("frame ")); }
-
     [Fact]
     public void BirthdayFromTheLoadLevelRendersTheGirlInBatchesForTheHost()
     {

@@ -139,7 +139,7 @@ public class RepresentTests : SceneTest
             Assert.True(Obj("SelectExpressionPanel").activeSelf);
             Assert.Empty(convert.materialOffseto);
             Assert.Equal(0, Time.captureFramerate);
-            Assert.InRange(File.ReadAllLines(video).Count(l => l.StartsWith("frame ")), 195, 205);
+            Assert.InRange(CapturedFrames(video), 195, 205);
             File.Delete(video);
             Play(null, "click Sad", "click ConfirmButton", "click RecordingButton", "wait 8.1");
         }

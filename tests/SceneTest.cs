@@ -44,6 +44,9 @@ public abstract class SceneTest : IDisposable
 
     protected static string Text(string label) { return Find<UILabel>(label).text; }
 
+    /// <summary>How many frames the capture stand-in listed in its output file.</summary>
+    protected static int CapturedFrames(string video) { return File.ReadAllLines(video).Count(l => l.StartsWith("frame ")); }
+
     /// <summary>A frames folder holding count copies of a small JPEG, named as the host names them.</summary>
     protected string Frames(int count)
     {
