@@ -64,7 +64,7 @@ public class Textures
 
         for (var i = 0; i < textures.Count; ++i)
         {
-            Resources.UnloadAsset(textures[i]);
+            UnityEngine.Object.Destroy(textures[i]);
             textures[i] = null;
         }
         textures.Clear();
@@ -88,11 +88,16 @@ public class Textures
 
         willLoadCount = count;
         loadedCount = 0;
-        isLoading = true;
+        isLoading = count > 0;
+        int finishedCount = 0;
         for (var i = 0; i < count; ++i) {
             string url = String.Format(urlFormatString, i + 1);
             WWWLoader.load(url, (www) => {
-                // Failed items are reported but are not counted in loadedCount.
+                // Loading ends once every request has finished; failed items are reported but
+                // are not counted in loadedCount, so isLoadDone stays false.
+                if (++finishedCount == count) {
+                    isLoading = false;
+                }
                 if (www.error != null) {
                     if (errorCallback != null)
 					{

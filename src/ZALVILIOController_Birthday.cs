@@ -30,9 +30,8 @@ public class ZALVILIOController_Birthday : ZALVILIOController
     {
         int inputCount = 0;
         inputCount = ZALVILIOUtility.getInputFramesCount();
-        // Integer division: 60 input frames at 25 fps gives 2 seconds, not 2.4; fewer than 25
-        // frames gives 0 and the loop is skipped.
-        loopTime = inputCount / 25;//25是帧率
+        // 60 input frames at 25 fps give 2.4 seconds.
+        loopTime = inputCount / 25f;//25是帧率
         // Only reachable if the host reports a negative frame count.
         if (loopTime < 0f)
             loopTime = 0f;
@@ -147,10 +146,10 @@ public class ZALVILIOController_Birthday : ZALVILIOController
 
         if (isPlayEnd)
         {
-            // renderingDone is called every frame once both animations stop, for as long as this
-            // object updates.
+            // renderingDone is called once, when both animations have stopped.
             if (!character.isPlaying && !mainCamera.isPlaying)
             {
+                isPlayEnd = false;
                 renderingDone();
             }
         }
