@@ -80,6 +80,7 @@ public class Control2 : MonoBehaviour {
 			if (www.error != null)
 			{
 				Debug.LogError(www.error + ", url: " + url);
+				quit(false);
 			}
 			else
 			{
@@ -88,7 +89,7 @@ public class Control2 : MonoBehaviour {
 				www.LoadImageIntoTexture(tex);
 				textures.Add(tex);
 
-				// Failed loads skip this call, so loading stops at the first bad frame.
+				// A failed load quits above; a good one goes on to the next.
 				checkLoadTexturesDone();
 			}
 		}
@@ -101,8 +102,8 @@ public class Control2 : MonoBehaviour {
 	
 	private void checkLoadTexturesDone()
 	{ loadedTextureCount = loadedTextureCount + 1;
-		// Under 50 frames, playback starts after the first load, with only one texture.
-		if (inputFramesCount < 50)
+		// Under 50 frames, playback starts once every frame has loaded.
+		if (inputFramesCount < 50 && loadedTextureCount - 1 == inputFramesCount)
 		{
 				faceAnim.textures = textures.ToArray();
 				start();
@@ -142,12 +143,13 @@ public class Control2 : MonoBehaviour {
 	
 	private void currentAnimClip_completeEvent(FrameAnimation b)
 	{
-		// After a batch ends, time and capture pause, the batch is freed and loading continues.
-		if (loadedTextureCount < inputFramesCount&&inputFramesCount>=50)
+		// After a batch ends, time and capture pause, the batch is freed and loading continues
+		// from frame loadedTextureCount.
+		if (loadedTextureCount <= inputFramesCount&&inputFramesCount>=50)
 		{
 			paused();
 			UnloadUnusedAssets();
-			checkLoadTexturesDone();
+			StartCoroutine(loadTexture(getInputFrameURL(loadedTextureCount)));
 		}
 	}
 	
@@ -168,9 +170,10 @@ public class Control2 : MonoBehaviour {
 	
 	private void UnloadUnusedAssets()
 	{
-		// Clears both lists; if faceAnim is one of them its textures go too.
+		// Clears both lists and the selected face's, whichever it is.
 		faceAnimBB.textures = null;
 		faceAnimAdult.textures = null;
+		faceAnim.textures = null;
 		
 		textures.Clear();
 		Resources.UnloadUnusedAssets();

@@ -97,13 +97,13 @@ public class Control4 : MonoBehaviour {
 
 	    private IEnumerator loadTexture(string url)
 	    {
-		    // On a load error no texture is added and checkLoadTexturesDone is not called, so the
-		    // chain of loads stops at that frame.
+		    // On a load error no texture is added and the render quits as failed.
 		    using (WWW www = new WWW(url)) {
 			    yield return www;
 			    if (www.error != null)
 			    {
 				    Debug.LogError(www.error + ", url: " + url);
+				    quit(false);
 			    }
 			    else
 			    {
@@ -125,18 +125,17 @@ public class Control4 : MonoBehaviour {
 	    /// </summary>
 		private void checkLoadTexturesDone() {
 			loadedTextureCount++;
-			// With fewer than 50 frames start() is called after every single load, so the
-			// animation restarts as each frame arrives.
-			if (inputFramesCount < 50){
+			// With fewer than 50 frames every frame is loaded first, then start() plays them.
+			if (inputFramesCount < 50 && loadedTextureCount-1 == inputFramesCount){
 				faceAnim.textures = textures.ToArray();
 				start();
 				Debug.Log("总张数不足50");
 			} 
-			if (loadedTextureCount-1 == inputFramesCount) {
+			else if (loadedTextureCount-1 == inputFramesCount) {
 				faceAnim.textures = textures.ToArray();
 				resumePlay();
 			}
-			else if (loadedTextureCount%50==0 || inputFramesCount < 50) {
+			else if (loadedTextureCount%50==0) {
 				faceAnim.textures = textures.ToArray();
 				if (isOnePlay){
 					start();
@@ -234,8 +233,8 @@ public class Control4 : MonoBehaviour {
 		private void getloopTime()
 		{
 		    float temptime = 0;
-			// Integer division: 60 frames at 25 fps give 2 s, not 2.4 s.
-			temptime = inputFramesCount / 25;
+			// 60 frames at 25 fps give 2.4 s.
+			temptime = inputFramesCount / 25f;
 			if(temptime <= 0){
 				loopTime = 0;
 			}else{
@@ -324,13 +323,13 @@ public class Control4 : MonoBehaviour {
 
 		/// <summary>
 		/// When a batch has finished playing and frames remain, time is frozen and recording paused
-		/// while the textures are freed and the next batch loads.
+		/// while the textures are freed and the next batch loads, from frame loadedTextureCount on.
 		/// </summary>
 		private void currentAnimClip_completeEvent(FrameAnimation b){
-			if(loadedTextureCount < inputFramesCount && inputFramesCount >= 50){
+			if(loadedTextureCount <= inputFramesCount && inputFramesCount >= 50){
 				UnloadUnusedAssets ();
 				paused ();
-				checkLoadTexturesDone ();
+				StartCoroutine(loadTexture(getInputFrameURL(loadedTextureCount)));
 			}
 		}
 
@@ -354,10 +353,11 @@ public class Control4 : MonoBehaviour {
 		}
 
 		private void UnloadUnusedAssets (){
-			// Only the two boy face animations are cleared here, whatever face is selected; the
+			// The selected face lets go of the old batch, as do the two boy face animations; the
 			// shared textures list is emptied for the next batch.
 			faceAnimBoy_BB.textures = null;
 			faceAnimBoy_Adult.textures = null;
+			faceAnim.textures = null;
 			textures.Clear();
 			Resources.UnloadUnusedAssets ();
 		}
@@ -495,6 +495,7 @@ public class Control4 : MonoBehaviour {
 			// part.
 			if(!character.isPlaying && !camearAnimation.isPlaying && isPlayEnd)
 				{
+					isPlayEnd = false;
 					onComplete();
 				}
 		}

@@ -23,6 +23,31 @@ public class RenderTests : SceneTest
         Assert.True(Engine.HasQuit);
     }
 
+    /// <summary>
+    /// Runs the render until the host quits and gives the size of each batch that the face played.
+    /// While the next batch loads, time and capture hold and the face keeps no texture of the last.
+    /// </summary>
+    static int[] Batches(string face)
+    {
+        var animation = Find<RendererFrameAnimation>(face);
+        var batches = new System.Collections.Generic.List<int>();
+        for (int frames = 0; !Engine.HasQuit && frames < 5000; frames++)
+        {
+            bool held = Time.timeScale == 0;
+            float time = Time.time;
+            Texture2D[] played = animation.textures;
+            Engine.Frame();
+            if (held) Assert.Equal(time, Time.time);
+            if (Time.timeScale == 0)
+            {
+                Assert.True(Find<ScreenCapture>("Render").isPaused);
+                Assert.Null(animation.textures);
+            }
+            else if (animation.textures != null && animation.textures != played) batches.Add(animation.textures.Length);
+        }
+        return batches.ToArray();
+    }
+
     [Fact]
     public void BirthdayFromTheLoadLevelRendersTheGirlInBatchesForTheHost()
     {
@@ -35,18 +60,8 @@ public class RenderTests : SceneTest
         Assert.True(Obj("BB_Girl_Face").activeSelf);
 
         // The first batch plays from 20.2 s; when it ends, time and capture hold while the next loads.
-        int frames = 0;
-        while (Time.timeScale != 0 && frames++ < 2000) Engine.Frame();
-        Assert.True(Find<ScreenCapture>("Render").isPaused);
-        Assert.Equal(49, Find<RendererFrameAnimation>("BB_Girl_Face").frameCount);
-        float held = Time.time;
-        int captured = Find<ScreenCapture>("Render").capturedCount;
-        Engine.Frame();
-        Assert.Equal(held, Time.time);
-        while (Time.timeScale == 0 && frames++ < 2000) Engine.Frame();
-        Assert.Equal(49, Find<RendererFrameAnimation>("BB_Girl_Face").frameCount);
-
-        Engine.Run(30);
+        // Every frame plays once: frames 1-49, 50-99 and 100-120.
+        Assert.Equal(new[] { 49, 50, 21 }, Batches("BB_Girl_Face"));
         AssertRendered(video);
         Assert.True(Printed("Host: setInitializeProgress("));
         Assert.True(Printed("Host: setRenderingProgress("));
@@ -64,6 +79,9 @@ public class RenderTests : SceneTest
         Engine.Settings["sceneName"] = "Birthday_Boy";
         Play("_LoadLevel", "wait 60");
 
+        // Fewer than 50 frames: all of them load, then the render starts once.
+        Assert.Single(Engine.Output, l => l == "Host: onUnityEvent(3 InitializeDone)");
+        Assert.Equal(10, Find<RendererFrameAnimation>("BB_Boy_Face").frameCount);
         Assert.True(Printed("Host: onUnityEvent(5 RenderingDone)"));
         Assert.True(Engine.HasQuit);
         Assert.False(File.Exists(Path.Combine(dir, "outputVideo.mp4")));
@@ -106,11 +124,23 @@ public class RenderTests : SceneTest
         Play("Face", "wait 7.5");
         Assert.True(Obj("Square_Face").activeSelf);
         Assert.False(Obj("BB_Face").activeSelf);
+        Assert.Equal(10, Find<RendererFrameAnimation>("Square_Face").frameCount);
         Assert.False(Engine.HasQuit);
 
         Play(null, "wait 1");
         AssertRendered(video);
         Assert.InRange(CapturedFrames(video), 195, 205);
+    }
+
+    [Fact]
+    public void FaceVideoWithControl2PlaysEveryFrameOfTheSelectedFaceInBatches()
+    {
+        string video = Record(120);
+        Engine.Settings["faceType"] = "3";
+        Play("Face");
+
+        Assert.Equal(new[] { 49, 50, 21 }, Batches("Square_Face"));
+        AssertRendered(video);
     }
 
     [Fact]
@@ -136,17 +166,35 @@ public class RenderTests : SceneTest
     }
 
     [Fact]
-    public void ZALVILIOQuitsWithVideoFailedWhenAFrameCannotLoad()
+    public void AFrameThatCannotLoadQuitsWithVideoFailed()
     {
-        Record(0);
         string frames = Frames(1);
         File.Copy(Path.Combine(frames, "img000001.jpg"), Path.Combine(frames, "img000003.jpg"));
-        Play("ZALVILIO_Face", "wait 1");
+        // Textures: loading ends when every request has finished, the failed one too; clear then
+        // destroys the loaded textures.
+        var textures = new Textures();
+        textures.load("file://" + frames + "/img{0:D6}.jpg", 3, null);
+        Engine.Run(0.1f);
+        Assert.False(textures.isLoading);
+        Assert.False(textures.isLoadDone);
+        Texture2D loaded = textures[0];
+        textures.clear();
+        Assert.Equal(0, textures.count);
+        Assert.True(loaded == null);
 
-        Assert.True(Printed("Error: Couldn't open file " + frames + "/img000002.jpg, url: file://" + frames + "/img000002.jpg"));
-        Assert.True(Printed("Host: setErrorState(0 VideoFailed)"));
-        Assert.Equal("Host: quitUnity()", Engine.Output.Last(l => l.StartsWith("Host:")));
-        Assert.False(Printed("RenderingStart"));
+        foreach (string scene in new[] { "ZALVILIO_Face", "Face", "Birthday_Boy" })
+        {
+            Engine.Reset();
+            Scenes.Register();
+            Record(0);
+            Engine.Settings["framesPath"] = frames;
+            Play(scene, "wait 1");
+
+            Assert.True(Printed("Error: Couldn't open file " + frames + "/img000002.jpg, url: file://" + frames + "/img000002.jpg"));
+            Assert.True(Printed("Host: setErrorState(0 VideoFailed)"));
+            Assert.Equal("Host: quitUnity()", Engine.Output.Last(l => l.StartsWith("Host:")));
+            Assert.False(Printed("RenderingStart"));
+        }
     }
 
     [Fact]
