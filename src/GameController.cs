@@ -309,8 +309,9 @@ public class GameController : MonoBehaviour {
 
     //判断玩家答案
     public void Handle(string optionStr) {
-        // After the last question or once lives run out, answers and timeouts change nothing.
-        if (m_index >= m_subjectModel.Count || m_isDie) {
+        // After the last question, once lives run out, or between a right answer and the next
+        // question, answers and timeouts change nothing.
+        if (m_index >= m_subjectModel.Count || m_isDie || !m_isTimeStart) {
             return;
         }
 

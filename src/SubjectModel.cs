@@ -16,10 +16,10 @@ public class SubjectModel {
     }
 
     /// <summary>
-    /// Keys come from Count when a subject is added, so after RemoveSubject a later Add can reuse a
-    /// key that is still present and throw.
+    /// Each added subject takes the next key, so a key freed by RemoveSubject is not given again.
     /// </summary>
     private Dictionary<int, Subject> m_subjects = new Dictionary<int, Subject>();
+    private int m_nextKey;
 
     public int Count {
         get {
@@ -29,7 +29,7 @@ public class SubjectModel {
 
     public void AddSubject(String question, String[] options, String answer) {
         Subject topic = new Subject(question, options, answer);
-        m_subjects.Add(m_subjects.Count, topic);
+        m_subjects.Add(m_nextKey++, topic);
     }
 
     public void RemoveSubject(int index) {

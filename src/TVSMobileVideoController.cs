@@ -422,7 +422,7 @@ public class TVSMobileVideoController : MonoBehaviour
 
     /// <summary>
     /// Only A1 has an opening clip, and only D4 has the finale and success-idle clips. The last
-    /// question of a level has a wormhole clip instead of a next-open clip.
+    /// question of a level has no next-open clip; A4, B4 and C4 have a wormhole clip instead.
     /// </summary>
     public static bool isExistVideo(SpriteState spriteState, Question question)
     {
@@ -437,7 +437,7 @@ public class TVSMobileVideoController : MonoBehaviour
         }
         if (spriteState == SpriteState.SUCCESSFUL_NEXT_WORMHOLE)
         {
-            if (question != Question.A4 && question != Question.B4 && question != Question.C4 && question != Question.D4)
+            if (question != Question.A4 && question != Question.B4 && question != Question.C4)
                 return false;
         }
         if (spriteState == SpriteState.SUCCESSFUL_IDLE && question != Question.D4)
