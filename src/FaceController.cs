@@ -35,8 +35,8 @@ public class FaceController : MonoBehaviour
             }
         }
      
-        // Textures build up across calls and are never cleared, so every pasted face stays in the
-        // animation's frame list.
+        // Only the face pasted now is in the animation's frame list.
+        m_faceTexs.Clear ();
         m_faceTexs.Add (tex);												// 统一脸部Texture
 		
 		faces[selectedFaceType].textures = m_faceTexs.ToArray ();

@@ -24,7 +24,9 @@ public class NetworkText : NetworkResource {
 			// URL.
 			return "http://" + connectIp.Trim() + "/bteapp/server/Public/file.txt";
 		} else {
-			return string.Format("{0}/{1}", Application.streamingAssetsPath, "file.txt");
+			// On Android the folder is already a jar:file:// URL; elsewhere it is a plain path.
+			string path = string.Format("{0}/{1}", Application.streamingAssetsPath, "file.txt");
+			return path.Contains("://") ? path : "file://" + path;
 		}
     }
 

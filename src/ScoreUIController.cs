@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using UnityEngine;
 
 public class ScoreUIController : MonoBehaviour {
@@ -77,10 +79,18 @@ public class ScoreUIController : MonoBehaviour {
 	//分享相关事件
 	public void OnSharedClick()  {
 		Debug.Log("Now it is share to other people.");
-		// The capture is written at the end of the frame, so the file at this path may not exist
-		// yet when ShareImage runs.
-		Application.CaptureScreenshot ("captureShot.png");
+		// The capture is written at the end of the frame, so the old file goes first and the host
+		// gets the path once the new one is there.
 		String filePath = Application.persistentDataPath +"/captureShot.png";
+		File.Delete (filePath);
+		Application.CaptureScreenshot ("captureShot.png");
+		StartCoroutine (ShareImageWhenWritten (filePath));
+	}
+
+	private IEnumerator ShareImageWhenWritten (String filePath) {
+		while (!File.Exists (filePath)) {
+			yield return null;
+		}
 		ZALVILIOUtility.ShareImage (filePath);
 	}
 
