@@ -396,9 +396,9 @@ public class ModelController : MonoBehaviour {
     /// </summary>
     public void Resume()
     {
-        // Restarts the loop timer whenever a start delay is configured, even if no wormhole was
-        // running before Stop.
-        if (!isLoopStartWormhole && startWormhole_delay_time > 0)
+        // Restarts the loop timer only for a wormhole loop that Stop cut short: stopWormHoleLoop
+        // zeroes wormhole_loop_time when a loop ends.
+        if (!isLoopStartWormhole && wormhole_loop_time != 0)
         {
             isLoopStartWormhole = true;
         }
@@ -409,16 +409,16 @@ public class ModelController : MonoBehaviour {
         }
 
 
-        if (gend == Gend.BOY && currentAnimatinClipName != null)
+        if (gend == Gend.BOY && currentAnimatinClipName != null && animationPauseTime >= 0)
         {
-            // The clip resumes from the recorded time; when Stop saw nothing playing, this can be
-            // -1 or an earlier value.
+            // The clip resumes from the time Stop recorded; when Stop saw nothing playing, it
+            // stays stopped.
             BoyAnim[currentAnimatinClipName].time = animationPauseTime;
             BoyAnim.Play(currentAnimatinClipName);
             animationPauseTime = -1f;
         }
 
-        if (gend == Gend.GIRL && currentAnimatinClipName != null)
+        if (gend == Gend.GIRL && currentAnimatinClipName != null && animationPauseTime >= 0)
         {
             GirlAnim[currentAnimatinClipName].time = animationPauseTime;
             GirlAnim.Play(currentAnimatinClipName);
@@ -465,8 +465,7 @@ public class ModelController : MonoBehaviour {
         }
         if (Input.GetKeyDown(KeyCode.C))
         {
-            // Always uses BoyAnim, whichever figure is shown.
-            BoyAnim.CrossFade("Wormhole_L");
+            (gend == Gend.BOY ? BoyAnim : GirlAnim).CrossFade("Wormhole_L");
         }
     }
 

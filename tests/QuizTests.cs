@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -132,6 +133,20 @@ public class QuizTests : SceneTest
     }
 
     [Fact]
+    public void ASecondAnswerBeforeTheNextQuestionShowsChangesNothing()
+    {
+        Engine.Settings["streamingAssetsPath"] = dir;
+        File.WriteAllText(Path.Combine(dir, "file.txt"), "One?\nYes|No\nYes\nTwo?\nYes|No\nYes\n");
+        Start();
+        Answer("Yes");
+        Play(null, "click FirstButton", "wait 4.2");
+
+        Assert.Equal("progress_light", Find<UISprite>("Progress1").spriteName);
+        Assert.Equal("progress_black", Find<UISprite>("Progress2").spriteName);
+        Assert.Equal("Two?", Text("QuestionLabel"));
+    }
+
+    [Fact]
     public void WrongAnswerCostsALifeMarksTheOptionAndAsksAgain()
     {
         Start();
@@ -206,6 +221,52 @@ public class QuizTests : SceneTest
     }
 
     [Fact]
+    public void CheckVideoFileFindsEveryClipThatARoundPlays()
+    {
+        Play("VeryFunny", "wait 0.1");
+        var video = Find<TVSMobileVideoController>("GameController");
+        Directory.CreateDirectory(Path.Combine(dir, "Round2"));
+        // Each question's fail, idle, mistake and speed clips; A1's opening; the next-open clip, or
+        // the wormhole after A4, B4 and C4; D4's finale and its idle.
+        for (int q = 0; q < 16; q++)
+            foreach (int state in new[] { 1, 2, 3, 4, 5, 6, q == 0 ? 0 : 4, q % 4 < 3 ? 7 : q < 15 ? 8 : 9, q == 15 ? 10 : 4 })
+            {
+                video.SetLevel(q / 4);
+                video.SetQuestion(q);
+                video.SetSpriteState(state);
+                File.WriteAllText(Path.Combine(dir, video.PickUpVideoPath()), "");
+            }
+        Assert.True(video.checkVideoFile());
+    }
+
+    [Fact]
+    public void SubjectModelKeepsEverySubjectAddedAfterARemoval()
+    {
+        var model = new SubjectModel();
+        foreach (string question in new[] { "One?", "Two?", "Three?", "Four?" })
+        {
+            model.AddSubject(question, new[] { "Yes", "No" }, "Yes");
+            if (question == "Three?") model.RemoveSubject(0);
+        }
+        Assert.Equal(3, model.Count);
+        Assert.Equal("Three?", model.GetQuestion(2));
+        Assert.Equal("Four?", model.GetQuestion(3));
+    }
+
+    [Fact]
+    public void KeepOnAfterTheOpeningWormholeHasEndedLeavesTheModelStill()
+    {
+        Play("VeryFunny", "wait 0.1");
+        Find<ModelController>("Model").startWormhole_delay_time = 0.2f;
+        Play(null, "click StartButton", "wait 1.85");
+        Assert.False(Find<Animation>("BOY").isPlaying);
+        Assert.False(Printed("Movie: Round2/A_A1_IDLE.ogv"));
+
+        Play(null, "click OptionButton", "click KeepOnButton");
+        Assert.False(Find<Animation>("BOY").isPlaying);
+    }
+
+    [Fact]
     public void PauseMenuHoldsTheRoundAndKeepOnResumesIt()
     {
         Start();
@@ -228,6 +289,7 @@ public class QuizTests : SceneTest
     [Fact]
     public void PauseMenuRestartsOrQuitsToTheBeginScreen()
     {
+        Frames(1);
         Start();
         Answer("Chair");
         Play(null, "click OptionButton", "click RestartButton", "wait 3");
@@ -235,6 +297,7 @@ public class QuizTests : SceneTest
         Assert.Equal(5, Enumerable.Range(1, 5).Count(i => Obj("Life" + i).activeSelf));
         Assert.Equal("Which one is a fruit?", Text("QuestionLabel"));
         Assert.Equal("MovieMaterial", Find<UITexture>("MovieTexture").material.name);
+        Assert.Single(Find<RendererFrameAnimation>("BB_Boy_Face").textures);
 
         Play(null, "click OptionButton", "click MenuQuitButton");
         Assert.False(Obj("GameUI").activeSelf);
@@ -250,9 +313,14 @@ public class QuizTests : SceneTest
             Answer("Chair");
             Play(null, "wait 4.1");
         }
-        Play(null, "wait 4", "click ShareButton", "wait 0.1");
+        // The host gets the path once this frame's screenshot is written, not the earlier file.
+        File.WriteAllText(dir + "/captureShot.png", "earlier");
+        Play(null, "wait 4");
+        Commands.Click("ShareButton");
+        Assert.False(Printed("shareImageToWeiXin"));
+        Play(null, "wait 0.1");
         Assert.True(Printed("Host: shareImageToWeiXin(" + dir + "/captureShot.png)"));
-        Assert.True(System.IO.File.Exists(dir + "/captureShot.png"));
+        Assert.NotEqual("earlier", File.ReadAllText(dir + "/captureShot.png"));
 
         Play(null, "click ConfirmButton");
         Assert.True(Obj("BeginUI").activeSelf);
@@ -277,9 +345,10 @@ public class QuizTests : SceneTest
         foreach (string motion in new[] { "Exactitude", "Mistake", "Over", "Speed", "Successful" })
             Assert.Contains(Engine.Output, l => System.Text.RegularExpressions.Regex.IsMatch(l, "^Log: " + motion + "_[123]$"));
 
-        Play(null, "key B");
+        Play(null, "key B", "key C");
         Assert.True(Obj("GIRL").activeSelf);
         Assert.False(Obj("BOY").activeSelf);
+        Assert.True(Find<Animation>("GIRL")["Wormhole_L"].time > 0);
         Play(null, "key G");
         Assert.True(Obj("BOY").activeSelf);
 
