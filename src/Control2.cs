@@ -221,7 +221,7 @@ public class Control2 : MonoBehaviour {
 	while (true)
 	{
 		// Progress assumes 200 captured frames in total.
-		ZALVILIOUtility.setRenderingProgress((float)sc.capturedCount / (float)200f);
+		ZALVILIOUtility.setRenderingProgress((float)sc.capturedCount / 200f);
 		yield return new WaitForSeconds(1);
 	}
 	}
@@ -275,9 +275,7 @@ public class Control2 : MonoBehaviour {
 	
 	private void faceType()
 	{
-		 FaceType  mFaceType = FaceType.BB_Boy;;
-		
-		mFaceType = ZALVILIOUtility.getSelectedFaceType();
+		FaceType mFaceType = ZALVILIOUtility.getSelectedFaceType();
 		faceAnimBB.gameObject.SetActive(false);
 		faceAnimAdult.gameObject.SetActive(false);
 		faceAnimJewel.gameObject.SetActive(false);

@@ -232,9 +232,8 @@ public class Control4 : MonoBehaviour {
 	    /// </summary>
 		private void getloopTime()
 		{
-		    float temptime = 0;
 			// 60 frames at 25 fps give 2.4 s.
-			temptime = inputFramesCount / 25f;
+			float temptime = inputFramesCount / 25f;
 			if(temptime <= 0){
 				loopTime = 0;
 			}else{
@@ -402,9 +401,7 @@ public class Control4 : MonoBehaviour {
 	    /// </summary>
 	    private void faceType()
 	    {
-	        FaceType facetype = FaceType.BB_Boy;
-
-		    facetype = ZALVILIOUtility.getSelectedFaceType();
+	        FaceType facetype = ZALVILIOUtility.getSelectedFaceType();
 		    // Every face object is hidden first, so only the selected one stays active.
 		    faceAnimBoy_BB.gameObject.SetActive(false);
 		    faceAnimBoy_Adult.gameObject.SetActive(false);

@@ -96,7 +96,7 @@ public class GameController : MonoBehaviour {
         m_gameController.OnOptionClick += Pause;
         m_gameController.OnAnswerClick += Handle;
 
-        m_gemEffect = VeryFunnyUIController.self.GameUI.GetComponent<GemEffect>() as GemEffect;
+        m_gemEffect = VeryFunnyUIController.self.GameUI.GetComponent<GemEffect>();
 
         m_scoreController = VeryFunnyUIController.self.ScoreSharedUI.GetComponent<ScoreUIController>();
         m_scoreController.OnEnsureClick += Pause;

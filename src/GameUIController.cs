@@ -138,7 +138,7 @@ public class GameUIController : MonoBehaviour {
         if (timeLabel) {
             // The format "00.00" pads and rounds, so 9.456 becomes "09.46". A value just past zero
             // keeps its minus sign.
-            timeLabel.text = time.ToString(string.Format("00.00"));
+            timeLabel.text = time.ToString("00.00");
         }
         else {
             Debug.LogWarning("The time label is null!");

@@ -24,7 +24,6 @@ public class LoadLevel : MonoBehaviour
 	float m_speed = 1;
 
 	private LoadUIController m_loadController;
-    static Dictionary<string, int> cy;
 
 	void Awake()
 	{

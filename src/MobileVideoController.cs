@@ -1289,7 +1289,7 @@ public class MobileVideoController : MonoBehaviour
 				if(question == 0)
 				{
 					SetQuestion(question);
-					SetLevel((int)question/4);
+					SetLevel(question/4);
 					SetSpriteState((int)SpriteState.Start_WormHole);
 				}
 				else
@@ -1300,13 +1300,13 @@ public class MobileVideoController : MonoBehaviour
 					SetQuestion(question-1);
 					if(question % 4 == 0 )
 					{
-						SetLevel((int)question/4 - 1);
+						SetLevel(question/4 - 1);
 						SetSpriteState((int)SpriteState.Successful_Next_WormHole);
 						this.logStrWriter.WriteLog (LogStream.LogType.COMMON, "######OnJumpToLevel Test:" + SpriteState.Successful_Next_WormHole);
 					}
 					else
 					{
-						SetLevel((int)question/4);
+						SetLevel(question/4);
 						SetSpriteState((int)SpriteState.Successful_Next_Open);
 						this.logStrWriter.WriteLog (LogStream.LogType.COMMON, "######OnJumpToLevel Test:" + SpriteState.Successful_Next_Open);
 					}

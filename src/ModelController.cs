@@ -381,12 +381,12 @@ public class ModelController : MonoBehaviour {
         // its old value.
         if (BoyAnim.isPlaying)
         {
-            animationPauseTime = (float)BoyAnim[currentAnimatinClipName].time;
+            animationPauseTime = BoyAnim[currentAnimatinClipName].time;
             BoyAnim.Stop();
         }
         if (GirlAnim.isPlaying)
         {
-            animationPauseTime = (float)GirlAnim[currentAnimatinClipName].time;
+            animationPauseTime = GirlAnim[currentAnimatinClipName].time;
             GirlAnim.Stop();
         }
     }

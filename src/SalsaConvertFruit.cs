@@ -31,16 +31,16 @@ public class SalsaConvertFruit : MonoBehaviour
     private void setMouth(string name)
     {
         if (name == "RestMouth"){
-            setMaterialOffset((float) -0.125);
+            setMaterialOffset(-0.125f);
         }
         else if (name == "SmallMouth"){
-            setMaterialOffset((float)-0.875);
+            setMaterialOffset(-0.875f);
         }
         else if (name == "MediumMouth"){
-            setMaterialOffset((float) -0.25);
+            setMaterialOffset(-0.25f);
         }
         else if (name == "LargeMouth"){
-            setMaterialOffset((float) -0.375);
+            setMaterialOffset(-0.375f);
         }
     }
 

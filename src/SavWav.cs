@@ -41,7 +41,7 @@ public static class SavWav
             clip.GetData(soundata, 0);
     
             rec = AudioClip.Create(string.Empty,
-                                   (int)(clip.samples),
+                                   clip.samples,
                                    clip.channels, 
                                    FREQUENCY, false, false);
     
@@ -185,8 +185,7 @@ public static class SavWav
             // Samples in -1..1 scale to -32767..32767; values outside that range overflow the
             // short cast.
             intData[i] = (short)(samples[i] * rescaleFactor);
-            Byte[] byteArr = new Byte[2];
-            byteArr = BitConverter.GetBytes(intData[i]);
+            Byte[] byteArr = BitConverter.GetBytes(intData[i]);
             byteArr.CopyTo(bytesData, i * 2);
         }
 

@@ -15,7 +15,6 @@ public class VideoPlaneScaler : MonoBehaviour
 	   
 	   float width = Vector3.Distance(pos0,pos1);
 	   float height = width * 9 / 16;
-	   Vector3 tempvector3 = cam.ViewportToWorldPoint(new Vector3(1,0,0));
 	   transform.localScale = new Vector3(width,height,0);
 	   ypos = -pos0.y-height*.5f;
 	   // Must be assigned before Start runs to be raised.

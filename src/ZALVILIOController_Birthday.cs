@@ -28,8 +28,7 @@ public class ZALVILIOController_Birthday : ZALVILIOController
 
     void calculateLoopTime()
     {
-        int inputCount = 0;
-        inputCount = ZALVILIOUtility.getInputFramesCount();
+        int inputCount = ZALVILIOUtility.getInputFramesCount();
         // 60 input frames at 25 fps give 2.4 seconds.
         loopTime = inputCount / 25f;//25是帧率
         // Only reachable if the host reports a negative frame count.
