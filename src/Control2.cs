@@ -311,8 +311,8 @@ public class Control2 : MonoBehaviour {
 	  
 		int playMode = (int)ZALVILIOUtility.getPlayMode();
 		
-		// Zero means preview; any other value means record.
-		if(playMode == 0){
+		// Any value other than Preview means record.
+		if(playMode == (int)WELTARIX.PlayMode.Preview){
 			mPlayMode = WELTARIX.PlayMode.Preview;
 		}else{
 			mPlayMode = WELTARIX.PlayMode.Record;

@@ -500,8 +500,8 @@ public class Control4 : MonoBehaviour {
 	    void InitPlayMode()
 	    {
 	        int playModeNum = (int) ZALVILIOUtility.getPlayMode();
-		    // Any host value other than 0 is treated as record mode.
-		    if (playModeNum == 0)
+		    // Any host value other than Preview is treated as record mode.
+		    if (playModeNum == (int)WELTARIX.PlayMode.Preview)
 		    {
 		        mPlayMode = WELTARIX.PlayMode.Preview;
 		    }

@@ -63,7 +63,7 @@ public class MobileVideoController : MonoBehaviour
 	//第四关选择题倒计时
 	private const int round4BaseTime = 10;
 	//第四关倒计时
-	private float round4TimeCount = 10f;
+	private float round4TimeCount = round4BaseTime;
 	//第四局奖分
 	private int perRound4QuesScore = 1;
 	//配置载入状态
@@ -271,9 +271,8 @@ public class MobileVideoController : MonoBehaviour
 		{
 			this.gameStart = true;
 			this.isRound2CountTime = false;
-			// State 0 is Start_WormHole. The Stop below makes the monitor start that clip on the
-			// next frame.
-			SetSpriteState(0);
+			// The Stop below makes the monitor start the opening clip on the next frame.
+			SetSpriteState((int)SpriteState.Start_WormHole);
 			SetTeam(team);
 			SetRound((int)MobileVideoController.Round.Round2);
 
@@ -1008,15 +1007,15 @@ public class MobileVideoController : MonoBehaviour
 		
 		bool checkSum = true;
 		
-		// Wormhole_Start (6) is checked only at level 3 and Wormhole_End (7) only at level 0.
+		// Wormhole_Start is checked only at level4 and Wormhole_End only at level1.
 		// Their paths contain no level, so each is checked exactly once.
-		for(int roundLevel = 0 ; roundLevel <= 3 ; ++roundLevel)
+		for(int roundLevel = 0 ; roundLevel <= (int)Round4Level.level4 ; ++roundLevel)
 		{
-			for(int playerState = 0 ; playerState <= 7 ; ++playerState)
+			for(int playerState = 0 ; playerState <= (int)PlayerState.Wormhole_End ; ++playerState)
 			{
-				if(roundLevel != 0 && playerState == 7)
+				if(roundLevel != (int)Round4Level.level1 && playerState == (int)PlayerState.Wormhole_End)
 					continue;
-				if(roundLevel != 3 && playerState == 6)
+				if(roundLevel != (int)Round4Level.level4 && playerState == (int)PlayerState.Wormhole_Start)
 					continue;
 				string videoName = getRound4VideoName(videoType, round ,
 				                                             (MobileVideoController.Round4Level)roundLevel, 
@@ -1181,7 +1180,7 @@ public class MobileVideoController : MonoBehaviour
 
 				if(round == (int)MobileVideoController.Round.Round2)
 				{
-					if(question >= 0 &&question <= 15)
+					if(question >= 0 &&question <= (int)Question.D4)
 					{
 						onJumpToQuestion(round,team,question,round2HP,round2Score);
 					}
@@ -1198,7 +1197,7 @@ public class MobileVideoController : MonoBehaviour
 					{
 						mmTexture.ScanDuration = false;
 					}
-					if(question >=0 && question <= 3)
+					if(question >=0 && question <= (int)Round4Level.level4)
 					{
 						// Round 4 receives the round 2 lives value. onJumpToQuestion does not use
 						// the life argument.
@@ -1276,8 +1275,7 @@ public class MobileVideoController : MonoBehaviour
 	{
 		this.logStrWriter.WriteLog (LogStream.LogType.COMMON, "######JumpToQuestion was called");
 
-		// A round value of 1 is Round2, because the Round enum starts at 1.
-		if(newRound == 1)
+		if(newRound == (int)Round.Round2)
 		{
 			//启动第二关
 			try{
@@ -1330,7 +1328,7 @@ public class MobileVideoController : MonoBehaviour
 				SetRound((int)Round.Round4);
 				// Level 0 starts with the wormhole intro. Other levels start at their open clip.
 				_round4Level = (Round4Level)question;
-				if((int)_round4Level == 0)
+				if(_round4Level == Round4Level.level1)
 				{
 					SetPlayerState((int)MobileVideoController.PlayerState.Wormhole_Start);
 				}
@@ -1715,12 +1713,11 @@ public class MobileVideoController : MonoBehaviour
 	//goto round2 head
 	private void goToRound2Head()
 	{
-		// 1 is Round2. The zeros are A1, Level1, teamA and Start_WormHole.
-		SetRound(1);
-		SetQuestion(0);
-		SetLevel(0);
-		SetTeam(0);
-		SetSpriteState(0);
+		SetRound((int)Round.Round2);
+		SetQuestion((int)Question.A1);
+		SetLevel((int)Round2Level.Level1);
+		SetTeam((int)Team.teamA);
+		SetSpriteState((int)SpriteState.Start_WormHole);
 	}
 	#region synUI  
 	protected void onSelectEpisod(int episodeNum,int teamNum,int levelNum,int backupNum)
@@ -1791,8 +1788,8 @@ public class MobileVideoController : MonoBehaviour
 			TimeStop();
 			setRound2Score(0);
 			SetRound((int)Round.Round2);
-			SetQuestion(0);
-			SetLevel(0);
+			SetQuestion((int)Question.A1);
+			SetLevel((int)Round2Level.Level1);
 			// The state is set before the path is built, because the path comes from it.
 			SetSpriteState((int)SpriteState.Start_WormHole);
 			SetTeam(team);

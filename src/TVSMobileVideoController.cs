@@ -46,8 +46,7 @@ public class TVSMobileVideoController : MonoBehaviour
     }
 
     /// <summary>
-    /// SetSpriteState is called with int literals that rely on this order (4 is IDLE, 3 is FAIL_M),
-    /// so reordering changes behaviour.
+    /// The names are part of the clip file names that GenerateVideoPath builds.
     /// </summary>
     public enum SpriteState
     {
@@ -121,11 +120,11 @@ public class TVSMobileVideoController : MonoBehaviour
     {
         try
         {
-            // Callbacks are wired first. All zeros then mean START_WORMHOLE, A1 and LEVEL1.
+            // Callbacks are wired first.
             Initialize();
-            SetSpriteState(0);
-            SetQuestion(0);
-            SetLevel(0);
+            SetSpriteState((int)SpriteState.START_WORMHOLE);
+            SetQuestion((int)Question.A1);
+            SetLevel((int)Round2Level.LEVEL1);
             screenCP = GetComponent<ScreenCapture>();
         }
         catch (Exception ex)
@@ -200,9 +199,9 @@ public class TVSMobileVideoController : MonoBehaviour
         Debug.Log("GameStart called");
         gameStart = true;
         isCountTime = false;
-        SetSpriteState(0);
-        SetLevel(0);
-        SetQuestion(0);
+        SetSpriteState((int)SpriteState.START_WORMHOLE);
+        SetLevel((int)Round2Level.LEVEL1);
+        SetQuestion((int)Question.A1);
         setRound2Score(0);
         mmTexture.Stop();
         mmTexture.Pause = false;
@@ -384,11 +383,11 @@ public class TVSMobileVideoController : MonoBehaviour
     public bool checkVideoFile()
     {
         bool hasFile = true;
-        for (int questionIndex = 0; questionIndex <= 15; questionIndex++)
+        for (int questionIndex = 0; questionIndex <= (int)Question.D4; questionIndex++)
         {
             Question q = (Question)questionIndex;
             Round2Level level = questionToRound2Level(q);
-            for (int spriteIndex = 0; spriteIndex <= 10; spriteIndex++)
+            for (int spriteIndex = 0; spriteIndex <= (int)SpriteState.SUCCESSFUL_IDLE; spriteIndex++)
             {
                 SpriteState spriteState = (SpriteState)spriteIndex;
                 if (!isExistVideo(spriteState, q))
@@ -458,7 +457,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(0);
-                    SetSpriteState(0);
+                    SetSpriteState((int)SpriteState.START_WORMHOLE);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
                     // The animation length is the clip duration minus 2 seconds.
@@ -466,7 +465,7 @@ public class TVSMobileVideoController : MonoBehaviour
                         (float)mmTexture.Duration - 2);
                     musicController.Count321(delayCount321_time);
                     {
-                        SetSpriteState(4);
+                        SetSpriteState((int)SpriteState.IDLE);
                         // IDLE is entered with START_WORMHOLE as the previous state.
                         _preSpriteState = SpriteState.START_WORMHOLE;
                     }
@@ -478,7 +477,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(1);
-                    SetSpriteState(1);
+                    SetSpriteState((int)SpriteState.FAIL);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
                     modelController.PlayAnimation(modelController.GetGend(), ModelController.Motions.Over,
@@ -488,14 +487,14 @@ public class TVSMobileVideoController : MonoBehaviour
                     // plays on.
                     StartCoroutine(DelayShowScoreUI(OnShowScoreUI, 3.65f));
                     _preSpriteState = SpriteState.FAIL;
-                    SetSpriteState(3);
+                    SetSpriteState((int)SpriteState.FAIL_M);
                 }
                 break;
             case SpriteState.FAIL_M:
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(-1);
-                    SetSpriteState(3);
+                    SetSpriteState((int)SpriteState.FAIL_M);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
                     _preSpriteState = SpriteState.FAIL_M;
@@ -505,10 +504,10 @@ public class TVSMobileVideoController : MonoBehaviour
 			    if(!mmTexture.IsPlaying)
 			    {
             	    mmTexture.SetLoop(1);
-            	    SetSpriteState(2);
+            	    SetSpriteState((int)SpriteState.FAILTOIDLE);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
-            	    SetSpriteState(4);
+            	    SetSpriteState((int)SpriteState.IDLE);
                     _preSpriteState = SpriteState.START_WORMHOLE;
                 }
                 break;
@@ -518,7 +517,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(-1);
-                    SetSpriteState(4);
+                    SetSpriteState((int)SpriteState.IDLE);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
                     modelController.PlayAnimation(modelController.GetGend(), ModelController.Motions.Idle,
@@ -536,7 +535,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(1);
-                    SetSpriteState(5);
+                    SetSpriteState((int)SpriteState.MISTAKE);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
                     modelController.PlayAnimation(modelController.GetGend(), ModelController.Motions.Mistake,
@@ -548,7 +547,7 @@ public class TVSMobileVideoController : MonoBehaviour
                     {
                         case SpriteState.IDLE:
                         case SpriteState.SPEED:
-                            SetSpriteState(4);
+                            SetSpriteState((int)SpriteState.IDLE);
                             break;
                     }
                     _preSpriteState = SpriteState.MISTAKE;
@@ -560,7 +559,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(-1);
-                    SetSpriteState(6);
+                    SetSpriteState((int)SpriteState.SPEED);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.Play();
                     modelController.PlayAnimation(modelController.GetGend(), ModelController.Motions.Speed,
@@ -580,7 +579,7 @@ public class TVSMobileVideoController : MonoBehaviour
                     if (_preSpriteState == SpriteState.SPEED || _preSpriteState == SpriteState.MISTAKE || _preSpriteState == SpriteState.IDLE)
                     {
                         mmTexture.SetLoop(1);
-                        SetSpriteState(7);
+                        SetSpriteState((int)SpriteState.SUCCESSFUL_NEXT_OPEN);
                         mmTexture.SetPath(PickUpVideoPath());
                         OnActualPlay();
                         mmTexture.Play();
@@ -592,7 +591,7 @@ public class TVSMobileVideoController : MonoBehaviour
                         // The question advances after the path is built, so the path uses the
                         // answered question, and its name already contains the next one.
                         SetQuestion((int)_question + 1);
-                        SetSpriteState(4);
+                        SetSpriteState((int)SpriteState.IDLE);
                         _preSpriteState = SpriteState.SUCCESSFUL_NEXT_OPEN;
                     }
                 }
@@ -603,7 +602,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(1);
-                    SetSpriteState(8);
+                    SetSpriteState((int)SpriteState.SUCCESSFUL_NEXT_WORMHOLE);
                     mmTexture.SetPath(PickUpVideoPath());
                     mmTexture.ScanDuration = true;
                     OnActualPlay();
@@ -619,7 +618,7 @@ public class TVSMobileVideoController : MonoBehaviour
                     // on LEVEL2.
                     SetLevel((int)_level + 1);
                     SetQuestion((int)_question + 1);
-                    SetSpriteState(4);
+                    SetSpriteState((int)SpriteState.IDLE);
                     _preSpriteState = SpriteState.SUCCESSFUL_NEXT_WORMHOLE;
                 }
                 break;
@@ -629,7 +628,7 @@ public class TVSMobileVideoController : MonoBehaviour
                 if (!mmTexture.IsPlaying)
                 {
                     mmTexture.SetLoop(1);
-                    SetSpriteState(9);
+                    SetSpriteState((int)SpriteState.SUCCESSFUL_LAST);
                     mmTexture.SetPath(PickUpVideoPath());
                     _preSpriteState = SpriteState.SUCCESSFUL_LAST;
 					OnActualPlay();
@@ -641,7 +640,7 @@ public class TVSMobileVideoController : MonoBehaviour
                     // error.
                     Invoke("ShowScoreUI", 8.00f);
                     // The SUCCESSFUL_IDLE case never changes the state, so the game stays there.
-                    SetSpriteState(10);
+                    SetSpriteState((int)SpriteState.SUCCESSFUL_IDLE);
                 }
                 break;
             #endregion
