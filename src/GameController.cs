@@ -13,7 +13,7 @@ public class GameController : MonoBehaviour {
 
     private NetworkController m_networkController;
     private MainUIController m_mainController;
-    private GameUIController m_gameController;
+    private GameUIController m_gameUiController;
     private BeginUIController m_beginController;
     private ScoreUIController m_scoreController;
     private TVSMobileVideoController m_tvsMobileVideoController;
@@ -92,9 +92,9 @@ public class GameController : MonoBehaviour {
 
         m_faceController = m_modelController.gameObject.GetComponent<FaceController>();
 
-        m_gameController = VeryFunnyUIController.self.GameUI.GetComponent<GameUIController>();
-        m_gameController.OnOptionClick += Pause;
-        m_gameController.OnAnswerClick += Handle;
+        m_gameUiController = VeryFunnyUIController.self.GameUI.GetComponent<GameUIController>();
+        m_gameUiController.OnOptionClick += Pause;
+        m_gameUiController.OnAnswerClick += Handle;
 
         m_gemEffect = VeryFunnyUIController.self.GameUI.GetComponent<GemEffect>();
 
@@ -123,7 +123,7 @@ public class GameController : MonoBehaviour {
             //倒计时
             m_monitoredTimer += Time.deltaTime;
             var remainedTimer = m_timeOnce - m_monitoredTimer;
-            m_gameController.SetTime(remainedTimer);
+            m_gameUiController.SetTime(remainedTimer);
 
             // With 35 s per question and a 10 s threshold, OnSpeed fires once 25 s in. On that
             // frame the timeout check below is skipped.
@@ -164,10 +164,10 @@ public class GameController : MonoBehaviour {
 
         // Even with zero delay, the clearing happens on a later frame, after the lines below.
         StartCoroutine(ClearScreen(0));
-        m_gameController.SetScore(m_score);
-        m_gameController.SetLife(m_life);
-        m_gameController.SetSchedule(m_progress);
-        m_gameController.SetTime(0);
+        m_gameUiController.SetScore(m_score);
+        m_gameUiController.SetLife(m_life);
+        m_gameUiController.SetSchedule(m_progress);
+        m_gameUiController.SetTime(0);
 
         //加载脸
         m_networkController.LoadFaceResource(
@@ -209,12 +209,12 @@ public class GameController : MonoBehaviour {
 
         yield return new WaitForSeconds(delay);
 
-        m_gameController.ClearQuestionText();
-        m_gameController.ClearAnswerText();
-        m_gameController.ClearAllOptionsText();
+        m_gameUiController.ClearQuestionText();
+        m_gameUiController.ClearAnswerText();
+        m_gameUiController.ClearAllOptionsText();
 
-        m_gameController.DisableAllOptions();
-        m_gameController.SetTime(0);
+        m_gameUiController.DisableAllOptions();
+        m_gameUiController.SetTime(0);
     }
 
     //设置所有备选答案选项
@@ -224,15 +224,15 @@ public class GameController : MonoBehaviour {
 
         // Each index is cast to AnswerType, so there must be at most four options.
         for (int i = 0; i < options.Length; i++) {
-            m_gameController.EnableOption((GameUIController.AnswerType)i);
-            m_gameController.SetOptionsText((GameUIController.AnswerType)i, options[i]);
+            m_gameUiController.EnableOption((GameUIController.AnswerType)i);
+            m_gameUiController.SetOptionsText((GameUIController.AnswerType)i, options[i]);
         }
     }
 
     //设置对应的题目和选项
     public void ShowQuestion(int index) {
         // The question comes from m_index, which advances only on a right answer.
-        m_gameController.SetQuestionText(m_subjectModel.GetQuestion(m_index));
+        m_gameUiController.SetQuestionText(m_subjectModel.GetQuestion(m_index));
         SetAllOptions(m_index);
         m_isTimeStart = true;
     }
@@ -265,7 +265,7 @@ public class GameController : MonoBehaviour {
         m_gemEffect.PlayGemPath(() => {
             m_gemEffect.PlayGemFlash();
             // The score label catches up with m_score only after the 4 s delay and the gem flight.
-            m_gameController.SetScore(m_score);
+            m_gameUiController.SetScore(m_score);
         });
     }
 
@@ -315,7 +315,7 @@ public class GameController : MonoBehaviour {
             return;
         }
 
-        m_gameController.SetAnswerText(optionStr);
+        m_gameUiController.SetAnswerText(optionStr);
         if (IsAnswerRight(optionStr)) {
             AnswerRight();
         }
@@ -330,7 +330,7 @@ public class GameController : MonoBehaviour {
     //回答正确处理
     private void AnswerRight() {
         m_index++;
-        m_gameController.SetSchedule(++m_progress);
+        m_gameUiController.SetSchedule(++m_progress);
         StartCoroutine(ClearScreen(1.21f));//答案正确后，延迟1.21秒切换
         // Score grows by scoreDelta per right answer, so 16 right answers at 10 give 160.
         m_score += scoreDelta;
@@ -345,8 +345,8 @@ public class GameController : MonoBehaviour {
     //回答错误处理
     private void AnswerError(string optionStr) {
         // With initLife 5, the fifth wrong answer or timeout ends the round.
-        m_gameController.SetLife(--m_life);
-        m_gameController.SetOptionsColor(optionStr);
+        m_gameUiController.SetLife(--m_life);
+        m_gameUiController.SetOptionsColor(optionStr);
 
         if (OnError != null) {
             OnError();

@@ -67,10 +67,10 @@ public class GemEffect : MonoBehaviour
 		points.Add(new Vector3(-64f, -13f, 0));
 		
 		//计算贝塞尔曲线上得各个点
-		var blr = new Bezier(points[0], points[1], points[2], points[3]);
+		var bezier = new Bezier(points[0], points[1], points[2], points[3]);
 		// Samples t = 0, 0.01 … 0.99, giving 100 points. t = 1 itself is not sampled.
 		for (int i = 0; i < 100; i++) {
-			var pt = blr.GetPointAtTime(i * 0.01f);//参数t前一个值是曲线上各点的间隔距离，若小，精度越高
+			var pt = bezier.GetPointAtTime(i * 0.01f);//参数t前一个值是曲线上各点的间隔距离，若小，精度越高
 			m_paths.Insert(i, pt);
 		}
 	}

@@ -205,8 +205,8 @@ public class LegacyAnimation : AnimationBase
 			if (_animationStates == null && animation.GetClipCount () > 0) {
                 _animationStates = new AnimationState[animation.GetClipCount ()];
                 int i = 0;
-                foreach (AnimationState stt in animation) {
-                    _animationStates [i] = stt;
+                foreach (AnimationState animationState in animation) {
+                    _animationStates [i] = animationState;
                     i++;
                 }
 			}
@@ -273,10 +273,10 @@ public class LegacyAnimation : AnimationBase
 		if (currentAnimationState != null && !animation.isPlaying) {
 			stopNonTimeScalePlay ();
 			_state = AnimationPlayState.stopped;
-			AnimationState stt = currentAnimationState;
+			AnimationState animationState = currentAnimationState;
 			currentAnimationState = null;
 			if (completeEvent != null) {
-				completeEvent (this, stt);
+				completeEvent (this, animationState);
 			}
 		}
 	}

@@ -24,7 +24,7 @@ public class RepresentControl : MonoBehaviour
     private CM_MicInput_Salsa2D micInput2D;
     private ScreenCapture sc;
     private float time;
-    private float i;
+    private float recordingFrame;
     #endregion
 
     #region  SelectExpressionPanel
@@ -213,7 +213,7 @@ public class RepresentControl : MonoBehaviour
         salsaConvertFruit.ispreprocessing = false;
         salsaConvertFruit.materialOffseto.Clear();
         salsaConvertFruit.setVoiceInput(false);
-        i = 0;
+        recordingFrame = 0;
     }
     /// <summary>
     /// isMake is checked before ispreprocessing, so the make pass wins once
@@ -314,8 +314,8 @@ public class RepresentControl : MonoBehaviour
         // the video frame index.
         if (endPreprocessing)
         {
-            i++;
-            dataProcessingMouth(salsaConvertFruit.materialOffseto.Count, i);
+            recordingFrame++;
+            dataProcessingMouth(salsaConvertFruit.materialOffseto.Count, recordingFrame);
         }
     }
 }
