@@ -141,7 +141,7 @@ public class Control2 : MonoBehaviour {
 		
 	}
 	
-	private void currentAnimClip_completeEvent(FrameAnimation b)
+	private void currentAnimClip_completeEvent(FrameAnimation sender)
 	{
 		// After a batch ends, time and capture pause, the batch is freed and loading continues
 		// from frame loadedTextureCount.

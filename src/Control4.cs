@@ -316,7 +316,7 @@ public class Control4 : MonoBehaviour {
 		    go.SetActive(false);
         }
 
-		private void bGAnim_completeEvent(FrameAnimation b){
+		private void bGAnim_completeEvent(FrameAnimation sender){
 			StartCoroutine(setActive(10, bg));
 		}
 
@@ -324,7 +324,7 @@ public class Control4 : MonoBehaviour {
 		/// When a batch has finished playing and frames remain, time is frozen and recording paused
 		/// while the textures are freed and the next batch loads, from frame loadedTextureCount on.
 		/// </summary>
-		private void currentAnimClip_completeEvent(FrameAnimation b){
+		private void currentAnimClip_completeEvent(FrameAnimation sender){
 			if(loadedTextureCount <= inputFramesCount && inputFramesCount >= 50){
 				UnloadUnusedAssets ();
 				paused ();
